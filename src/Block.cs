@@ -21,8 +21,8 @@ public class Block : MonoBehaviour
     public Items.ItemType itemType;
 
     /// <summary>
-    /// Shared lookup cache. It is filled once, on the first lookup that finds it null or empty, and
-    /// is not refreshed after that.
+    /// Shared lookup cache. It is filled on the first lookup that finds it null or empty, and
+    /// BlockLevel.InitMap empties it for each new map.
     /// </summary>
     public static Block[] Blocks;
 

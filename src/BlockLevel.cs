@@ -134,6 +134,10 @@ public class BlockLevel : MonoBehaviour
     {
         this.height1 = height;
         this.width1 = width;
+        // Each map starts its own block list, and the lookup cache is emptied so that the next
+        // lookup finds this map's blocks.
+        LsBlock = new List<Block>();
+        Block.Blocks = null;
         // Sorting order starts at height and drops by one per row, so rows nearer the top of the
         // screen draw behind rows below them.
         int order = height;
@@ -204,12 +208,6 @@ public class BlockLevel : MonoBehaviour
                 if (iter.GetComponent<Block>().blockType != Block.BlockType.None)
                 {
                     iter.transform.GetChild(1).GetComponent<SpriteRenderer>().sortingOrder = order;
-                }
-                // LsBlock is static and is only created here, never cleared, so loading another
-                // map appends to the blocks already listed.
-                if (LsBlock == null)
-                {
-                    LsBlock = new List<Block>();
                 }
                 LsBlock.Add(iter.GetComponent<Block>());
 
