@@ -45,8 +45,9 @@ public class JobTests
         Assert.Equal((4, 600), (shop.currBomb, shop.currCoin));
         Do("click ReadyGame.PlusBomb");
         Assert.Equal((0, 1000), (shop.currBomb, shop.currCoin));
-        Do("click ReadyGame.PlusRange", "click ReadyGame.MinusRange", "click ReadyGame.MinusRange");
-        Assert.Equal((0, 1000), (shop.currRange, shop.currCoin));
+        Do("click ReadyGame.PlusBomb", "click ReadyGame.MinusBomb", "click ReadyGame.PlusRange", "click ReadyGame.MinusRange",
+            "click ReadyGame.MinusRange", "click ReadyGame.PlusSpeed", "click ReadyGame.MinusSpeed", "click ReadyGame.PlusTime", "click ReadyGame.MinusTime");
+        Assert.Equal((0, 0, 0, 0, 1000), (shop.currBomb, shop.currRange, shop.currSpeed, shop.currTime, shop.currCoin));
         Do("click ReadyGame.PlusHiden", "click ReadyGame.PlusHiden", "click ReadyGame.PlusHiden", "click ReadyGame.PlusFrezze");
         Assert.Equal((true, true, 200), (shop.currHiden, shop.currFrezze, shop.currCoin));
         Do("click ReadyGame.PlusSpeed", "click ReadyGame.PlusSpeed", "click ReadyGame.PlusTime");
