@@ -101,7 +101,7 @@ namespace UnityEngine
 
         public static GameObject FindGameObjectWithTag(string tag)
         {
-            return all.FirstOrDefault(go => go.tag == tag && !go.destroyed && go.activeInHierarchy);
+            return all.FirstOrDefault(go => go.tag == tag && go.activeInHierarchy);
         }
     }
 }

@@ -92,7 +92,7 @@ namespace UnityEngine
         {
             foreach (MonoBehaviour behaviour in Live().Where(b => !b.started).ToList())
             {
-                if (IsLive(behaviour) && !behaviour.started)
+                if (IsLive(behaviour))
                 {
                     behaviour.started = true;
                     Send(behaviour, "Start");

@@ -72,7 +72,7 @@ namespace UnityEngine
 
         public static Object[] FindObjectsOfType(Type type)
         {
-            return GameObject.all.Where(go => !go.destroyed && go.activeInHierarchy)
+            return GameObject.all.Where(go => go.activeInHierarchy)
                 .SelectMany(go => go.components).Where(type.IsInstanceOfType).ToArray();
         }
     }
