@@ -1,5 +1,5 @@
 // Plain stand-in for the SimpleJSON plug-in: it hands the parsing on to System.Text.Json. A missing
-// key or index gives an empty node (Value "", AsInt 0, Count 0).
+// key or index gives an empty node (Value "", AsInt 0, Count 0); empty text parses to null.
 using System.Globalization;
 using System.Text.Json;
 
@@ -11,6 +11,10 @@ namespace SimpleJSON
 
         public static JSONNode Parse(string text)
         {
+            if (string.IsNullOrWhiteSpace(text))
+            {
+                return null;
+            }
             using (JsonDocument document = JsonDocument.Parse(text))
             {
                 return Wrap(document.RootElement.Clone());

@@ -101,11 +101,13 @@ namespace UnityEngine
 
     /// <summary>
     /// The network: reads the file WWW_ROOT/host/path of the URL at once. A missing file, an unset
-    /// root or a malformed URL is a failed download: empty text, null texture.
+    /// root or a malformed URL is a failed download: empty text, an error and, as in the engine, a
+    /// small placeholder texture.
     /// </summary>
     public class WWW
     {
         public string text = "";
+        public string error;
         public Texture2D texture;
 
         public WWW(string url)
@@ -114,6 +116,8 @@ namespace UnityEngine
             string file = string.IsNullOrEmpty(root) || !Uri.TryCreate(url, UriKind.Absolute, out Uri uri) ? null : Path.Combine(root, uri.Host, uri.AbsolutePath.TrimStart('/'));
             if (file == null || !File.Exists(file))
             {
+                error = "Cannot connect to destination host";
+                texture = new Texture2D(8, 8);
                 Debug.Log("WWW " + url + ": failed");
                 return;
             }

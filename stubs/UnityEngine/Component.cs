@@ -9,14 +9,31 @@ namespace UnityEngine
     {
         public GameObject gameObject { get; internal set; }
 
+        /// <summary>
+        /// Throws once the component is destroyed, as the engine does.
+        /// </summary>
         public Transform transform
         {
-            get { return gameObject.transform; }
+            get
+            {
+                if (destroyed)
+                {
+                    throw new MissingReferenceException("The object of type '" + GetType().Name + "' has been destroyed but you are still trying to access it.");
+                }
+                return gameObject.transform;
+            }
         }
 
         public T GetComponent<T>()
         {
             return gameObject.GetComponent<T>();
+        }
+    }
+
+    public class MissingReferenceException : System.Exception
+    {
+        public MissingReferenceException(string message) : base(message)
+        {
         }
     }
 

@@ -63,7 +63,7 @@ namespace UnityEngine
 
         /// <summary>
         /// Components created while the builder runs wake when it returns, in creation order, and
-        /// start before any input reaches them.
+        /// start before any input reaches them; an object destroyed in Awake goes before Start.
         /// </summary>
         static void Build()
         {
@@ -85,6 +85,7 @@ namespace UnityEngine
                     Wake(behaviour);
                 }
             }
+            DestroyPending();
             StartPending();
         }
 
@@ -138,6 +139,20 @@ namespace UnityEngine
             {
                 Send(behaviour, "OnGUI");
             }
+            DestroyPending();
+            if (pendingLoad)
+            {
+                pendingLoad = false;
+                foreach (GameObject go in GameObject.all.Where(g => g.transform.parent == null && !g.keep).ToList())
+                {
+                    DestroyNow(go);
+                }
+                Build();
+            }
+        }
+
+        static void DestroyPending()
+        {
             while (pendingDestroy.Count > 0)
             {
                 Object target = pendingDestroy[0];
@@ -150,15 +165,6 @@ namespace UnityEngine
                 {
                     RemoveComponent(component);
                 }
-            }
-            if (pendingLoad)
-            {
-                pendingLoad = false;
-                foreach (GameObject go in GameObject.all.Where(g => g.transform.parent == null && !g.keep).ToList())
-                {
-                    DestroyNow(go);
-                }
-                Build();
             }
         }
 
