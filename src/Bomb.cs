@@ -160,7 +160,10 @@ public class Bomb : MonoBehaviour
 
 	void Explode() 
 	{
-        SoundManager.instance.PlayBombExplotion();
+        if (SoundManager.instance != null)
+        {
+            SoundManager.instance.PlayBombExplotion();
+        }
         // Destroy takes effect at the end of the frame, so the transform is still readable for the
         // rest of this method.
         Destroy(gameObject);

@@ -95,7 +95,10 @@ public class LevelSelect : MonoBehaviour {
 	/// </summary>
 	bool CheckLevel(int level)
 	{
-		SoundManager.instance.PlaySingle(SoundManager.instance.click);
+		if (SoundManager.instance != null)
+		{
+			SoundManager.instance.PlaySingle(SoundManager.instance.click);
+		}
 		switch (GameManager.CurrSelectState)
 		{
 			case 1:

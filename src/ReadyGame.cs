@@ -330,8 +330,7 @@ public class ReadyGame : MonoBehaviour
     public void PlusMinusSprite(int type)
     {
 
-        // Guarded because the shop may run without a SoundManager. StartGame calls it without this
-        // check.
+        // Guarded because the shop may run without a SoundManager.
         if (SoundManager.instance != null)
         {
             SoundManager.instance.PlaySingle(SoundManager.instance.click);
@@ -544,8 +543,11 @@ public class ReadyGame : MonoBehaviour
 
     public void StartGame()
     {
-        SoundManager.instance.PlaySingle(SoundManager.instance.click);
-        SoundManager.instance.PlayBackGround(SoundManager.instance.musicMain);
+        if (SoundManager.instance != null)
+        {
+            SoundManager.instance.PlaySingle(SoundManager.instance.click);
+            SoundManager.instance.PlayBackGround(SoundManager.instance.musicMain);
+        }
 
         // Bomb and range scale the GlobalVar value: (level + 1) x base. For example, base 1 at
         // level 2 gives 3. This reads the current GlobalVar value, so each call builds on what is

@@ -62,6 +62,14 @@ public class JobTests
         Assert.Equal(600, PlayerPrefs.GetInt("Coin"));
         Assert.Equal(GameManager.StateGame.Play, Game.stateGame);
         Assert.Equal(143, BlockLevel.LsBlock.Count);
+
+        Start();
+        Object.Destroy(SoundManager.instance.gameObject);
+        SoundManager.instance = null;
+        Level1();
+        Assert.Equal(GameManager.StateGame.Play, Game.stateGame);
+        Do("click GameManager.PlaceBomb", "wait 2.1");
+        Assert.Null(Find<Bomb>());
     }
 
     [Fact]
