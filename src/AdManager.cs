@@ -13,11 +13,15 @@ public class AdManager : MonoBehaviour
     public string IDGA = string.Empty;
     private void Awake()
     {
-        // A later copy is not destroyed, and its Start still requests ads.
+        // A later copy is destroyed, so only the kept instance requests ads.
         if (Ins == null)
         {
             Ins = this;
             DontDestroyOnLoad(this);
+        }
+        else if (Ins != this)
+        {
+            Destroy(gameObject);
         }
     }
 

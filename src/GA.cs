@@ -17,9 +17,10 @@ public class GA : MonoBehaviour
         }
         else if (Instance != this)
         {
-            // Destroy takes effect at the end of the frame, so a duplicate still runs the lines
-            // below and reassigns the static analytics.
+            // Destroy takes effect at the end of the frame, so a duplicate returns here and leaves
+            // the static analytics to the kept instance.
             Destroy(this.gameObject);
+            return;
         }
         onInitAnalytics = new OnInitAnalytics(OnListenerInitAnalytics);
         analytics = gameObject.transform.GetComponent<GoogleAnalyticsV4>();

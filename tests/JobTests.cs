@@ -274,15 +274,17 @@ public class JobTests
         Assert.Contains("Ads: banner banner-unit loaded\nAds: banner banner-unit shown\nAds: interstitial interstitial-unit loaded", log);
         log = Log(LoseLevel1);
         Assert.Contains("Ads: interstitial interstitial-unit shown\nAds: interstitial interstitial-unit loaded", log);
+        Assert.DoesNotContain("Ads: banner", Log(() => Do("click GameManager.Home")));
     }
 
     [Fact]
     public void AnalyticsCachesTheLatestScreenUntilInit()
     {
         Fresh();
-        string log = Run(Data, "click LevelSelect.Level1", "wait 1", "click ReadyGame.StartGame").log;
+        string log = Run(Data, "click LevelSelect.Level1", "wait 1", "click ReadyGame.StartGame", "click GameManager.Home", "click LevelSelect.Level1").log;
         string[] lines = log.Split('\n').Where(l => l.StartsWith("Analytics")).ToArray();
-        Assert.Equal(new[] { "Analytics: init UA-000000-1", "Analytics: screen Ready-BombGrid-1.0", "Analytics: screen Play-BombGrid-1.0" }, lines);
+        Assert.Equal(new[] { "Analytics: init UA-000000-1", "Analytics: screen Ready-BombGrid-1.0", "Analytics: screen Play-BombGrid-1.0",
+            "Analytics: screen SelectLevel-BombGrid-1.0", "Analytics: screen Ready-BombGrid-1.0" }, lines);
     }
 
     [Fact]
