@@ -160,7 +160,8 @@ public class JobTests
         Block right = Block.GetBlockAt(4, 9);
         (right.itemType, right.hasGate, right.hasKey) = (Items.ItemType.Coin, false, false);
         GameObject ghost = Object.Instantiate(Game.monster, new Vector3(3, 8), Quaternion.identity);
-        Block.GetBlockAt(3, 8).ghost = ghost;
+        Block below = Block.GetBlockAt(3, 8);
+        (below.ghost, below.itemType) = (ghost, Items.ItemType.None);
         Do("click GameManager.PlaceBomb");
         BombDrop.totalBomb = 1;
         Do("wait 1.9");
