@@ -122,7 +122,7 @@ public class Block : MonoBehaviour
 
         foreach (Block item in Blocks)
         {
-            if (item.transform.position.x == x)
+            if (item != null && item.transform.position.x == x)
             {
                 if (item.transform.position.y == y)
                 {
@@ -150,7 +150,7 @@ public class Block : MonoBehaviour
 
         foreach (Block item in Blocks)
         {
-            if (item.transform.position.x == x)
+            if (item != null && item.transform.position.x == x)
             {
                 if (item.transform.position.y == y)
                 {
@@ -173,7 +173,7 @@ public class Block : MonoBehaviour
 
         foreach (Block item in Blocks)
         {
-            if (item.transform.position.x == x)
+            if (item != null && item.transform.position.x == x)
             {
                 if (item.transform.position.y == y)
                 {

@@ -178,6 +178,10 @@ public class JobTests
         Assert.Empty(Drawn("c"));
         Do("wait 0.3");
         Assert.Equal(new Vector3(4, 9), Assert.Single(Drawn("c")));
+
+        Block.DestroyBlockAt(5, 9);
+        Do("wait 0.02");
+        Assert.Equal(Block.BlockType.Destroyable, Block.GetBlockAt(6, 9).blockType);
     }
 
     static Bomb KickRight()
