@@ -85,32 +85,38 @@ public class GetAds : MonoBehaviour
     {
         WWW url = new WWW(link);
         yield return url;
-        Texture2D textFbOther = url.texture;
+        // A failed download still gives a placeholder texture, so it is passed on as null.
+        Texture2D textFbOther = string.IsNullOrEmpty(url.error) ? url.texture : null;
         callback(textFbOther);
     }
 
     /// <summary>
-    /// A null texture leaves the old file in place and shows nothing.
+    /// A null texture leaves the old file in place and shows nothing. A failed write shows nothing
+    /// rather than downloading again.
     /// </summary>
     private void CallBackAds(Texture2D data)
     {
         if (data != null)
         {
             DeleteFileFromResource(TYPE_LARGE);
-            SaveImageToResource(data, TYPE_LARGE);
-            ShowAd();
+            if (SaveImageToResource(data, TYPE_LARGE))
+            {
+                ShowAd();
+            }
         }   
     }
 
-    private void SaveImageToResource(Texture2D texture, string fileName)
+    private bool SaveImageToResource(Texture2D texture, string fileName)
     {
         try
         {
             var bytes = texture.EncodeToJPG();
             var path = System.IO.Path.Combine(Application.persistentDataPath, fileName + ".jpg");
             System.IO.File.WriteAllBytes(path, bytes);
+            return true;
         }
         catch (Exception e) { }
+        return false;
     }
 
     private void DeleteFileFromResource(string fileName)
@@ -143,8 +149,12 @@ public class GetAds : MonoBehaviour
         // Once one ad has been shown, later calls return at once.
         if (countShow >= 1) return;
         JSONNode DATA = JSON.Parse(PlayerPrefs.GetString(JSON_SAVE));
-        packageName = DATA["package"];
-        linkGP = DATA["sortlink"];
+        // Nothing is saved yet when the first fetch failed; the image is then missing too.
+        if (DATA != null)
+        {
+            packageName = DATA["package"];
+            linkGP = DATA["sortlink"];
+        }
         // A missing or unreadable file gives null; then a new entry is picked, and its download
         // calls ShowAd again through CallBackAds.
         Texture2D texLarge = GetImageFromResouce(TYPE_LARGE);
@@ -162,10 +172,10 @@ public class GetAds : MonoBehaviour
 
     void RandomAd()
     {
-        // "jsonads" holds the raw feed as a JSON array; an empty array triggers a refetch, which
-        // calls back here.
+        // "jsonads" holds the raw feed as a JSON array; a missing list or an empty array triggers a
+        // refetch, which calls back here.
         JSONArray DATA = (JSONArray)JSON.Parse(PlayerPrefs.GetString(JSON_DATA));
-        if(DATA.Count != 0)
+        if(DATA != null && DATA.Count != 0)
         {
             int rd = UnityEngine.Random.Range(0, DATA.Count);
             LoadMyAds(DATA[rd]["img"].Value, AdType.Large, CallBackAds);

@@ -316,6 +316,10 @@ public class JobTests
         screen = Run(Data, "wait 0.1", "show").screen;
         Assert.DoesNotContain("Promo", screen);
         Assert.False(File.Exists(Path.Combine(Data, "large.jpg")));
+        Assert.Contains("Promo: shown", Run(web, "wait 0.1", "show").screen);
+        string saved = File.ReadAllText(Path.Combine(Data, "large.jpg"));
+        Run(Data, "click GetAds.CloseAd", "wait 0.1");
+        Assert.Equal(saved, File.ReadAllText(Path.Combine(Data, "large.jpg")));
     }
 
     [Fact]
