@@ -29,8 +29,8 @@ public class BlockLevel : MonoBehaviour
 
     public static List<Block> LsBlock;
 
-    private int height1;
-    private int width1;
+    private int totalRow;
+    private int totalCol;
 
     public List<LevelMonster> monstersList = new List<LevelMonster>();
 
@@ -132,8 +132,8 @@ public class BlockLevel : MonoBehaviour
     /// </summary>
     void InitMap(int height, int width, int[,] arr)
     {
-        this.height1 = height;
-        this.width1 = width;
+        this.totalRow = height;
+        this.totalCol = width;
         // Each map starts its own block list, and the lookup cache is emptied so that the next
         // lookup finds this map's blocks.
         LsBlock = new List<Block>();
@@ -249,7 +249,7 @@ public class BlockLevel : MonoBehaviour
     {
         // Lấy số lượng ô none
         int count = CountBlockNone();
-        bool isRanDomGate = false;
+        bool isRandomGate = false;
 
         for (int i = 0; i < LsBlock.Count; i++)
         {
@@ -259,20 +259,20 @@ public class BlockLevel : MonoBehaviour
             {
                 int rand = Random.Range(0, 101);
 
-                if (!isRanDomGate)
+                if (!isRandomGate)
                 {
                     // Here the gate is set without breaking out of the loop, but the set flag
                     // keeps any later block from taking it.
                     if (count <= 1)
                     {
                         LsBlock[i].GetComponent<Block>().hasGate = true;
-                        isRanDomGate = true;
+                        isRandomGate = true;
                     }
                     
                     if (rand < 40)
                     {
                         LsBlock[i].GetComponent<Block>().hasGate = true;
-                        isRanDomGate = true;
+                        isRandomGate = true;
                         break;
                     }
                 }
@@ -288,7 +288,7 @@ public class BlockLevel : MonoBehaviour
     {
         // Lấy số lượng ô none
         int count = CountBlockNone();
-        bool isRanDomKey = false;
+        bool isRandomKey = false;
 
         for (int i = 0; i < LsBlock.Count; i++)
         {
@@ -298,18 +298,18 @@ public class BlockLevel : MonoBehaviour
             {
                 int rand = Random.Range(0, 101);
 
-                if (!isRanDomKey)
+                if (!isRandomKey)
                 {
                     if (count <= 1)
                     {
                         LsBlock[i].GetComponent<Block>().hasKey = true;
-                        isRanDomKey = true;
+                        isRandomKey = true;
                     }
 
                     if (rand < 40)
                     {
                         LsBlock[i].GetComponent<Block>().hasKey = true;
-                        isRanDomKey = true;
+                        isRandomKey = true;
                         break;
                     }
                 }
@@ -365,7 +365,7 @@ public class BlockLevel : MonoBehaviour
     /// Returns the floor cells where a monster may appear, excluding the bomber's cell and the
     /// cells up to two steps away in the eight straight and diagonal directions.
     /// </summary>
-    public static List<Block> AllPosMosnterCanSpawn(Vector3 bomberPos)
+    public static List<Block> AllPosMonsterCanSpawn(Vector3 bomberPos)
     {
         List<Vector3> listPosMonsterNotSpawn = new List<Vector3>();
         listPosMonsterNotSpawn.Add(new Vector3(bomberPos.x, bomberPos.y + 1, 0));
@@ -427,14 +427,14 @@ public class BlockLevel : MonoBehaviour
     {
         get
         {
-            return height1;
+            return totalRow;
         }
     }
     public int TotalCol
     {
         get
         {
-            return width1;
+            return totalCol;
         }
     }
 

@@ -169,10 +169,10 @@ public class Bomb : MonoBehaviour
         Destroy(gameObject);
 		Instantiate(bombCenter, transform.position, Quaternion.identity);
 
-        List<Block> upListBlock = GetGoadFromDirect(DIRECT_UP, range);
-        List<Block> rightListBlock = GetGoadFromDirect(DIRECT_RIGHT, range);
-        List<Block> downListBlock = GetGoadFromDirect(DIRECT_DOWN, range);
-        List<Block> leftListBlock = GetGoadFromDirect(DIRECT_LEFT, range);
+        List<Block> upListBlock = GetBlocksFromDirect(DIRECT_UP, range);
+        List<Block> rightListBlock = GetBlocksFromDirect(DIRECT_RIGHT, range);
+        List<Block> downListBlock = GetBlocksFromDirect(DIRECT_DOWN, range);
+        List<Block> leftListBlock = GetBlocksFromDirect(DIRECT_LEFT, range);
 
         DrawBombDir(upListBlock, DIRECT_UP);
         DrawBombDir(rightListBlock, DIRECT_RIGHT);
@@ -236,7 +236,7 @@ public class Bomb : MonoBehaviour
     /// Trả về danh sách vị trí cần phát nổ theo hướng
     /// </summary>
     /// <param name="direct">0 is up, 1 is right, 2 is down, 3 is left</param>
-    List<Block> GetGoadFromDirect(int direct, int range)
+    List<Block> GetBlocksFromDirect(int direct, int range)
     {
         List<Block> listBlockDir = new List<Block>();
         int countBomb = 0;

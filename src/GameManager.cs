@@ -114,7 +114,7 @@ public class GameManager : MonoBehaviour
     /// </summary>
     void SpawnMonsters(List<LevelMonster> monstersList)
     {
-        List<Block> floor = BlockLevel.AllPosMosnterCanSpawn(bomber.transform.position);
+        List<Block> floor = BlockLevel.AllPosMonsterCanSpawn(bomber.transform.position);
         foreach (LevelMonster levelMonster in monstersList)
         {
             for (int i = 0; i < levelMonster.total; i++)

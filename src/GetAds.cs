@@ -86,8 +86,8 @@ public class GetAds : MonoBehaviour
         WWW url = new WWW(link);
         yield return url;
         // A failed download still gives a placeholder texture, so it is passed on as null.
-        Texture2D textFbOther = string.IsNullOrEmpty(url.error) ? url.texture : null;
-        callback(textFbOther);
+        Texture2D texture = string.IsNullOrEmpty(url.error) ? url.texture : null;
+        callback(texture);
     }
 
     /// <summary>
@@ -129,7 +129,7 @@ public class GetAds : MonoBehaviour
         catch (Exception e) { }
     }
 
-    private Texture2D GetImageFromResouce(string fileName)
+    private Texture2D GetImageFromResource(string fileName)
     {
         var path = System.IO.Path.Combine(Application.persistentDataPath, fileName + ".jpg");
         try
@@ -157,7 +157,7 @@ public class GetAds : MonoBehaviour
         }
         // A missing or unreadable file gives null; then a new entry is picked, and its download
         // calls ShowAd again through CallBackAds.
-        Texture2D texLarge = GetImageFromResouce(TYPE_LARGE);
+        Texture2D texLarge = GetImageFromResource(TYPE_LARGE);
         if (texLarge != null)
         {
             countShow++;

@@ -21,7 +21,7 @@ public class MoveT : MonoBehaviour
     /// tile.
     /// </summary>
     private float pivot = 0.05f;
-    private SplitQuartType sqartType;
+    private SplitQuartType quartType;
     private Bomber bomber;
 
     private Vector2 destination;
@@ -89,8 +89,8 @@ public class MoveT : MonoBehaviour
     {
         if (!CanAccessControl()) return;
 
-        // sqartType is filled here and decides below which axis a diagonal input tries first.
-        moveTypeD = detectMove.DetectMoveType(move.axisX.axisValue, move.axisY.axisValue, out sqartType);
+        // quartType is filled here and decides below which axis a diagonal input tries first.
+        moveTypeD = detectMove.DetectMoveType(move.axisX.axisValue, move.axisY.axisValue, out quartType);
         RotationDir(move.axisX.axisValue, move.axisY.axisValue);
 
         switch (moveTypeD)
@@ -119,35 +119,35 @@ public class MoveT : MonoBehaviour
                 break;
 
             case MoveType.DownLeft:
-                MoveQuard(sqartType, MoveType.Down, MoveType.Left);
+                MoveQuart(quartType, MoveType.Down, MoveType.Left);
                 break;
             case MoveType.DownRight:
 
-                MoveQuard(sqartType, MoveType.Down, MoveType.Right);
+                MoveQuart(quartType, MoveType.Down, MoveType.Right);
                 break;
             case MoveType.LeftDown:
 
-                MoveQuard(sqartType, MoveType.Left, MoveType.Down);
+                MoveQuart(quartType, MoveType.Left, MoveType.Down);
                 break;
             case MoveType.LeftUp:
 
-                MoveQuard(sqartType, MoveType.Left, MoveType.Up);
+                MoveQuart(quartType, MoveType.Left, MoveType.Up);
                 break;
             case MoveType.RightDown:
 
-                MoveQuard(sqartType, MoveType.Right, MoveType.Down);
+                MoveQuart(quartType, MoveType.Right, MoveType.Down);
                 break;
             case MoveType.RightUp:
 
-                MoveQuard(sqartType, MoveType.Right, MoveType.Up);
+                MoveQuart(quartType, MoveType.Right, MoveType.Up);
                 break;
             case MoveType.UpLeft:
 
-                MoveQuard(sqartType, MoveType.Up, MoveType.Left);
+                MoveQuart(quartType, MoveType.Up, MoveType.Left);
                 break;
             case MoveType.UpRight:
 
-                MoveQuard(sqartType, MoveType.Up, MoveType.Right);
+                MoveQuart(quartType, MoveType.Up, MoveType.Right);
                 break;
         }
     }
@@ -230,7 +230,7 @@ public class MoveT : MonoBehaviour
     /// TypeOne tries only move1, TypeTwo prefers move1 and falls back to move2, TypeThree prefers
     /// move2 and falls back to move1.
     /// </summary>
-    void MoveQuard(SplitQuartType quart, MoveType move1, MoveType move2)
+    void MoveQuart(SplitQuartType quart, MoveType move1, MoveType move2)
     {
 
         switch (quart)
