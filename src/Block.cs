@@ -44,22 +44,22 @@ public class Block : MonoBehaviour
     {
         switch (itemType)
         {
-            case global::Items.ItemType.Bomb:
+            case Items.ItemType.Bomb:
                 ChangeSpriteShowHideItem(0, isHiden);
                 break;
-            case global::Items.ItemType.Coin:
+            case Items.ItemType.Coin:
                 ChangeSpriteShowHideItem(1, isHiden);
                 break;
-            case global::Items.ItemType.Life:
+            case Items.ItemType.Life:
                 ChangeSpriteShowHideItem(2, isHiden);
                 break;
-            case global::Items.ItemType.Speed:
+            case Items.ItemType.Speed:
                 ChangeSpriteShowHideItem(3, isHiden);
                 break;
-            case global::Items.ItemType.Time:
+            case Items.ItemType.Time:
                 ChangeSpriteShowHideItem(4, isHiden);
                 break;
-            case global::Items.ItemType.Range:
+            case Items.ItemType.Range:
                 ChangeSpriteShowHideItem(5, isHiden);
                 break;
         }
@@ -74,7 +74,7 @@ public class Block : MonoBehaviour
                 this.gameObject.transform.GetChild(0).gameObject.GetComponent<SpriteRenderer>().sprite = hasGate ? gate.transform.GetChild(0).GetChild(0).GetComponent<SpriteRenderer>().sprite : key.transform.GetChild(0).GetComponent<SpriteRenderer>().sprite;
                 this.gameObject.transform.GetChild(0).gameObject.GetComponent<SpriteRenderer>().color = isHiden ? new Color(1, 1, 1, 0.8f) : new Color(1, 1, 1, 1);
                 this.gameObject.transform.GetChild(0).GetComponent<SpriteRenderer>().sortingOrder = 100;
-                this.gameObject.transform.GetChild(0).transform.localScale = new Vector3(1.6f, 1.6f, 1);
+                this.gameObject.transform.GetChild(0).localScale = new Vector3(1.6f, 1.6f, 1);
             }
             else
             {
@@ -155,7 +155,7 @@ public class Block : MonoBehaviour
                 if (item.transform.position.y == y)
                 {
                     item.blockType = typeBlock;
-                    item.hasBomb = typeBlock == BlockType.None ? false : true;
+                    item.hasBomb = typeBlock != BlockType.None;
                 }
             }
         }
@@ -260,29 +260,29 @@ public class Block : MonoBehaviour
         {
             switch (itemType)
             {
-                case global::Items.ItemType.Bomb:
-                    GameObject bombItem = Instantiate(items[0], base.gameObject.transform.position, Quaternion.identity);
+                case Items.ItemType.Bomb:
+                    GameObject bombItem = Instantiate(items[0], transform.position, Quaternion.identity);
                     bombItem.transform.parent = parent.transform;
                     break;
-                case global::Items.ItemType.Coin:
-                    GameObject goldItem = Instantiate(items[1], base.gameObject.transform.position, Quaternion.identity);
+                case Items.ItemType.Coin:
+                    GameObject goldItem = Instantiate(items[1], transform.position, Quaternion.identity);
 
                     goldItem.transform.parent = parent.transform;
                     break;
-                case global::Items.ItemType.Life:
-                    GameObject lifeItem = Instantiate(items[2], base.gameObject.transform.position, Quaternion.identity);
+                case Items.ItemType.Life:
+                    GameObject lifeItem = Instantiate(items[2], transform.position, Quaternion.identity);
                     lifeItem.transform.parent = parent.transform;
                     break;
-                case global::Items.ItemType.Speed:
-                    GameObject speedItem = Instantiate(items[3], base.gameObject.transform.position, Quaternion.identity);
+                case Items.ItemType.Speed:
+                    GameObject speedItem = Instantiate(items[3], transform.position, Quaternion.identity);
                     speedItem.transform.parent = parent.transform;
                     break;
-                case global::Items.ItemType.Time:
-                    GameObject timeItem = Instantiate(items[4], base.gameObject.transform.position, Quaternion.identity);
+                case Items.ItemType.Time:
+                    GameObject timeItem = Instantiate(items[4], transform.position, Quaternion.identity);
                     timeItem.transform.parent = parent.transform;
                     break;
-                case global::Items.ItemType.Range:
-                    GameObject rangeItem = Instantiate(items[5], base.gameObject.transform.position, Quaternion.identity);
+                case Items.ItemType.Range:
+                    GameObject rangeItem = Instantiate(items[5], transform.position, Quaternion.identity);
                     rangeItem.transform.parent = parent.transform;
                     break;
                 default:
@@ -293,14 +293,14 @@ public class Block : MonoBehaviour
         {
             if (hasGate)
             {
-                GameObject gateItem = Instantiate(gate, base.gameObject.transform.position, Quaternion.identity);
+                GameObject gateItem = Instantiate(gate, transform.position, Quaternion.identity);
                 gateItem.transform.parent = parent.transform;
             }
             else
             {
                 if (hasKey)
                 {
-                    GameObject keyItem = Instantiate(key, base.gameObject.transform.position, Quaternion.identity);
+                    GameObject keyItem = Instantiate(key, transform.position, Quaternion.identity);
                     keyItem.transform.parent = parent.transform;
                 }
                 

@@ -146,8 +146,7 @@ public class BlockLevel : MonoBehaviour
         {
             for (int j = 0; j < width; j++)
             {
-                Vector3 position;
-                position = new Vector3(j, indY, 0);
+                Vector3 position = new Vector3(j, indY, 0);
                 GameObject iter = Instantiate(block, position, Quaternion.identity);
                 iter.transform.parent = parentBlocks;
                 switch (arr[i, j])
@@ -231,7 +230,7 @@ public class BlockLevel : MonoBehaviour
 
         for (int i = 0; i < LsBlock.Count; i++)
         {
-            Block block = LsBlock[i].GetComponent<Block>();
+            Block block = LsBlock[i];
             if (block.blockType == Block.BlockType.Destroyable && block.itemType == Items.ItemType.None &&
                 !block.hasKey && !block.hasGate)
             {
@@ -253,7 +252,7 @@ public class BlockLevel : MonoBehaviour
 
         for (int i = 0; i < LsBlock.Count; i++)
         {
-            Block block = LsBlock[i].GetComponent<Block>();
+            Block block = LsBlock[i];
             if (block.blockType == Block.BlockType.Destroyable && block.itemType == Items.ItemType.None 
                 && !block.hasKey)
             {
@@ -265,13 +264,13 @@ public class BlockLevel : MonoBehaviour
                     // keeps any later block from taking it.
                     if (count <= 1)
                     {
-                        LsBlock[i].GetComponent<Block>().hasGate = true;
+                        block.hasGate = true;
                         isRandomGate = true;
                     }
                     
                     if (rand < 40)
                     {
-                        LsBlock[i].GetComponent<Block>().hasGate = true;
+                        block.hasGate = true;
                         isRandomGate = true;
                         break;
                     }
@@ -292,7 +291,7 @@ public class BlockLevel : MonoBehaviour
 
         for (int i = 0; i < LsBlock.Count; i++)
         {
-            Block block = LsBlock[i].GetComponent<Block>();
+            Block block = LsBlock[i];
             if (block.blockType == Block.BlockType.Destroyable && block.itemType == Items.ItemType.None
                 && !block.hasGate)
             {
@@ -302,13 +301,13 @@ public class BlockLevel : MonoBehaviour
                 {
                     if (count <= 1)
                     {
-                        LsBlock[i].GetComponent<Block>().hasKey = true;
+                        block.hasKey = true;
                         isRandomKey = true;
                     }
 
                     if (rand < 40)
                     {
-                        LsBlock[i].GetComponent<Block>().hasKey = true;
+                        block.hasKey = true;
                         isRandomKey = true;
                         break;
                     }

@@ -225,7 +225,7 @@ public class Bomb : MonoBehaviour
                 // A breakable block stops the flame and is destroyed, and an explosion is drawn in
                 // its place.
                 case Block.BlockType.Destroyable:
-                    blockDir[i].GetComponent<Block>().DestroyBlock();
+                    blockDir[i].DestroyBlock();
                     Instantiate(explosion, blockDir[i].transform.position, Quaternion.identity);
                     break;
             }

@@ -30,7 +30,7 @@ public class BombDrop : MonoBehaviour {
                 {
                     GameObject blocks = GameObject.FindGameObjectWithTag("Block");
 
-                    GameObject bomb = Instantiate(bombPrefab, bomberPos, Quaternion.identity) as GameObject;
+                    GameObject bomb = Instantiate(bombPrefab, bomberPos, Quaternion.identity);
 
                     bomb.transform.parent = blocks.transform;
                     listBombs.Add(bomb);

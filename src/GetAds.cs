@@ -253,6 +253,6 @@ public class GetAds : MonoBehaviour
             canGroup.blocksRaycasts = false;
             canGroup.interactable = false;
         }
-        animator.enabled = isShow ? true : false;
+        animator.enabled = isShow;
     }
 }
